@@ -23,5 +23,9 @@ namespace Siemens.Common.Localization
       /// </summary>
       /// <value>The key.</value>
       internal string Key { get; set; }
+      /// <summary>
+      /// Gets or sets whether every underscore is removed from the looked-up text.
+      /// </summary>
+      internal bool RemoveUnderscores { get; set; }
    }
 }

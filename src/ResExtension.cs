@@ -97,7 +97,7 @@ namespace Siemens.Common.Localization
          // check Controls source
          var targetObject = item.TargetObject.Target as DependencyObject;
          var targetProp = item.TargetProperty as DependencyProperty;
-         var res = LocalizationManager.GetString(item.Key);
+         var res = GetResValue(item);
 
          // A dependency property is set through SetValue; otherwise a plain CLR property is set by
          // reflection.
@@ -112,6 +112,15 @@ namespace Siemens.Common.Localization
 
             if (targetObject != null && pinfo != null) pinfo.SetValue(targetObject, res, null);
          }
+      }
+
+      /// <summary>
+      /// Looks up the text of the element, without underscores when RemoveUnderscores is set.
+      /// </summary>
+      private static string GetResValue(LocalizedElement item)
+      {
+         var res = LocalizationManager.GetString(item.Key);
+         return item.RemoveUnderscores && res != null ? res.Replace("_", string.Empty) : res;
       }
       #endregion
 
@@ -141,7 +150,8 @@ namespace Siemens.Common.Localization
          // create a item for update
          var item = new LocalizedElement
          {
-            TargetProperty = pvt.TargetProperty, TargetObject = new WeakReference(pvt.TargetObject), Key = Key
+            TargetProperty = pvt.TargetProperty, TargetObject = new WeakReference(pvt.TargetObject), Key = Key,
+            RemoveUnderscores = RemoveUnderscores
          };
 
          // add to item list
@@ -154,7 +164,7 @@ namespace Siemens.Common.Localization
          }
 
          // init value via getting output value
-         return LocalizationManager.GetString(item.Key);
+         return GetResValue(item);
       }
 
       #endregion
