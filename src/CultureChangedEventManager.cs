@@ -12,7 +12,7 @@ namespace Siemens.Common.Localization
       private CultureChangedEventManager()
       {
          m_listeners = new WeakEventManager.ListenerList();
-         cultureDelegate = OnCollectionChanged;
+         cultureDelegate = OnCultureChanged;
          // Subscribes to the static event once, when the single manager instance is created.
          StartListening(null);
       }
@@ -23,7 +23,7 @@ namespace Siemens.Common.Localization
          CurrentManager.m_listeners.Add(listener);
       }
 
-      private void OnCollectionChanged(object sender, CultureChangedEventArgs args)
+      private void OnCultureChanged(object sender, CultureChangedEventArgs args)
       {
          DeliverEventToList(sender, args, m_listeners);
       }
